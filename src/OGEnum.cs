@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// OGAdMgr
+public delegate void OGAdMgrDelegate ();
+
+// OGIap
+public delegate void OGIapDelegate (string productId, bool isSuccess);

@@ -1,0 +1,11 @@
+using UnityEngine;
+using OG;
+
+/// <summary>
+/// Chooses how the splash screen is animated.
+/// </summary>
+public enum SplashVersion
+{
+    AnimationVer,
+    LeanTweenVer
+}
