@@ -1,5 +1,4 @@
 using UnityEngine;
-using OGSample;
 using UnityEngine.UI;
 
 /// <summary>

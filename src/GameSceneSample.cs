@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using OGSample;
 using UnityEngine.UI;
 
 public class GameSceneSample : OGBaseScene

@@ -8,12 +8,20 @@ public class OGEngineDmz : Singleton<OGEngineDmz> {
 
 	private GameMgr gameMgr;
 
+#if ENABLE_SAMPLE_PROJECT
+	public static bool EnableSampleProject { get { return true; } }
+#else
 	public static bool EnableSampleProject { get { return false; } }
+#endif
 
 	public void GameInit() {
 
-		// In the sample scene setup stops here, leaving gameMgr unset.
+		// In the sample scene the sample starts instead, leaving gameMgr unset.
 		if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "_Project (Sample)") {
+			if (EnableSampleProject) {
+				FindObjectOfType<GameMgrSample>().Init();
+				return;
+			}
 			UnityEngine.Debug.LogError("Enable ENABLE_SAMPLE_PROJECT flag in OGEngineDmz before running _Project.");
 			return;
 		}
@@ -166,6 +174,14 @@ public class OGEngineDmz : Singleton<OGEngineDmz> {
 	private void InitValuesForNewUsers() {
 		OG.Datastore.GameDb.levelBestTimeInSecond = new List<float>();
 		OG.Datastore.GameDb.levelBestNumOfStep = new List<int>();
+		if (EnableSampleProject) {
+			OG.Datastore.GameDb.charactersForCoin = new List<CharacterDb>();
+			OG.Datastore.GameDb.charactersForMilestone = new List<CharacterDb>();
+			OG.Datastore.GameDb.charactersForCoin.Add(new CharacterDb { id = OGKeySample.CharacterYellowBird, name = "Yellow Bird", value = 0, prefabPath = "Characters/YellowBird", isLocked = false, toDisplayNameInShop = true });
+			OG.Datastore.GameDb.charactersForCoin.Add(new CharacterDb { id = OGKeySample.CharacterBlueBird, name = "Blue Bird", value = 10, prefabPath = "Characters/BlueBird", isLocked = true, toDisplayNameInShop = true });
+			OG.Datastore.GameDb.charactersForMilestone.Add(new CharacterDb { id = OGKeySample.CharacterDog, name = "Dog", value = 5, prefabPath = "Characters/Dog", isLocked = true, isNew = true, toDisplayNameInShop = true });
+			OG.Datastore.GameDb.charactersForMilestone.Add(new CharacterDb { id = OGKeySample.CharacterDog2, name = "Dog 2", value = 10, prefabPath = "Characters/Dog2", isLocked = true, isNew = true, toDisplayNameInShop = true });
+		}
 	}
 
 	/* For old users, just patch in data that didn't exist previously */

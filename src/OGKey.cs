@@ -1,4 +1,3 @@
-using PriraLia16;
 
 /// <summary>
 /// App-specific constants on top of OGKeyTech, which also holds the analytics tuning intervals.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using OG;
 
 /// <summary>
 /// Global access points. These static fields stay null until something assigns them.

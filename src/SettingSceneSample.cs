@@ -29,8 +29,7 @@ public class SettingSceneSample : OGBaseScene
 	{
 		// Change current setting and save
 		OG.Datastore.GameDb.soundEnabled = m_soundToggle.isOn;
-		// Music and sound both call EnabledAll, so either toggle switches all audio.
-		Singleton<OGAudioMgr>.Instance.EnabledAll(m_soundToggle.isOn);
+		Singleton<OGAudioMgr>.Instance.EnabledSfx(m_soundToggle.isOn);
 		OG.Datastore.SaveGameDbToDisk();
 
 		// The click sound plays after the change, so turning sound off is silent.
@@ -42,7 +41,7 @@ public class SettingSceneSample : OGBaseScene
 	{
 		// Change current setting and save
 		OG.Datastore.GameDb.musicEnabled = m_musicToggle.isOn;
-		Singleton<OGAudioMgr>.Instance.EnabledAll(m_musicToggle.isOn);
+		Singleton<OGAudioMgr>.Instance.EnabledBgm(m_musicToggle.isOn);
 		OG.Datastore.SaveGameDbToDisk();
 
 		ogs.GameMgr.PlayUIButtonClickSfx();

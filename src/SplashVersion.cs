@@ -1,5 +1,4 @@
 using UnityEngine;
-using OG;
 
 /// <summary>
 /// Chooses how the splash screen is animated.

@@ -1,0 +1,6 @@
+public enum AdPosition
+{
+    Top,
+    Bottom,
+    Center
+}

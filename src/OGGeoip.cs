@@ -1,0 +1,6 @@
+/// <summary>
+/// Nothing calls a member yet.
+/// </summary>
+public class OGGeoip : Singleton<OGGeoip>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One product for OGIap. The game lists none.
+/// </summary>
+public class OGIapProductData
+{
+}

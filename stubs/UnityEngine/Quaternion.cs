@@ -1,0 +1,75 @@
+// Stand-in for the Unity engine (UnityEngine): Quaternion (Euler angles in Unity's Z, X, Y order).
+using System;
+
+namespace UnityEngine
+{
+    public struct Quaternion
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Quaternion identity
+        {
+            get { return new Quaternion(0, 0, 0, 1); }
+        }
+
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
+        }
+
+        public static Quaternion Euler(Vector3 euler)
+        {
+            return Euler(euler.x, euler.y, euler.z);
+        }
+
+        static Quaternion Axis(float ax, float ay, float az, float degrees)
+        {
+            double half = degrees * Math.PI / 360.0;
+            float s = (float)Math.Sin(half);
+            return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(half));
+        }
+
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                double sinX = Math.Max(-1.0, Math.Min(1.0, 2.0 * (w * x - y * z)));
+                double ex = Math.Asin(sinX);
+                double ey = Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y));
+                double ez = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z));
+                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+            }
+        }
+
+        static float Degrees(double radians)
+        {
+            double d = radians * 180.0 / Math.PI % 360.0;
+            return (float)(d < 0 ? d + 360.0 : d);
+        }
+
+        public static Quaternion Inverse(Quaternion q)
+        {
+            return new Quaternion(-q.x, -q.y, -q.z, q.w);
+        }
+
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+                a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>
+/// Starts the example program with its own data, web and Parse folders, feeds it typed commands
+/// and returns what it printed.
+/// </summary>
+public class GameRun
+{
+    public readonly string Dir = Path.Combine(Path.GetTempPath(), "tiles99-" + Guid.NewGuid().ToString("N"));
+    public string Account = string.Empty;
+    public bool NoVideo;
+
+    public string DataDir { get { return Path.Combine(Dir, "data"); } }
+    public string WebDir { get { return Path.Combine(Dir, "web"); } }
+
+    public GameRun()
+    {
+        Directory.CreateDirectory(DataDir);
+    }
+
+    public void SetAccount(string json)
+    {
+        Account = Path.Combine(Dir, "account.json");
+        File.WriteAllText(Account, json);
+    }
+
+    public void WriteWeb(string hostAndPath, string text)
+    {
+        string path = Path.Combine(WebDir, hostAndPath);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, text);
+    }
+
+    /// <summary>
+    /// Runs the game (or, with sample, the sample built with ENABLE_SAMPLE_PROJECT, or without it
+    /// when sampleFlag is false) and returns its output.
+    /// </summary>
+    public string Run(string commands, bool sample = false, bool sampleFlag = true)
+    {
+        string configuration = sample && sampleFlag ? "Sample" : Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/')));
+        string host = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../host/bin", configuration, "net10.0/Host.dll"));
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + host + "\"" + (sample ? " --sample" : ""));
+        info.RedirectStandardInput = true;
+        info.RedirectStandardOutput = true;
+        info.WorkingDirectory = Dir;
+        info.Environment["OG_DATA_DIR"] = DataDir;
+        info.Environment["OG_WEB_DIR"] = WebDir;
+        info.Environment["OG_PARSE_DIR"] = Path.Combine(Dir, "parse");
+        info.Environment["OG_FB_ACCOUNT"] = Account;
+        info.Environment["OG_NO_VIDEO"] = NoVideo ? "1" : "";
+        using (Process process = Process.Start(info))
+        {
+            process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+    }
+}
