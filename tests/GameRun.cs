@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Xml.Serialization;
 
 /// <summary>
 /// Starts the example program with its own data, web and Parse folders, feeds it typed commands
@@ -24,6 +25,25 @@ public class GameRun
     {
         Account = Path.Combine(Dir, "account.json");
         File.WriteAllText(Account, json);
+    }
+
+    /// <summary>
+    /// Writes a saved model into the data folder as the datastore keeps it.
+    /// </summary>
+    public void SaveModel<T>(T model)
+    {
+        using (FileStream stream = File.Create(Path.Combine(DataDir, typeof(T).Name + ".xml")))
+        {
+            new XmlSerializer(typeof(T)).Serialize(stream, model);
+        }
+    }
+
+    public T LoadModel<T>()
+    {
+        using (FileStream stream = File.OpenRead(Path.Combine(DataDir, typeof(T).Name + ".xml")))
+        {
+            return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+        }
     }
 
     public void WriteWeb(string hostAndPath, string text)

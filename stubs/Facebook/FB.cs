@@ -30,6 +30,11 @@ namespace Facebook.Unity
         private static AccessToken token;
         private static int requestCount;
 
+        private static string TokenPath
+        {
+            get { return Path.Combine(UnityEngine.Application.persistentDataPath, "FacebookToken.txt"); }
+        }
+
         public static bool IsInitialized { get; private set; }
 
         public static bool IsLoggedIn
@@ -37,10 +42,23 @@ namespace Facebook.Unity
             get { return token != null; }
         }
 
+        /// <summary>
+        /// Restores the login kept on the device, as the SDK does, while the account file still names that user.
+        /// </summary>
         public static void Init(InitDelegate onInitComplete)
         {
             IsInitialized = true;
             Console.WriteLine("[Facebook] init");
+            string path = Environment.GetEnvironmentVariable("OG_FB_ACCOUNT");
+            if (File.Exists(TokenPath) && !string.IsNullOrEmpty(path) && File.Exists(path))
+            {
+                string[] kept = File.ReadAllLines(TokenPath);
+                account = JsonSerializer.Deserialize<Account>(File.ReadAllText(path), new JsonSerializerOptions { IncludeFields = true });
+                if (kept.Length == 2 && kept[0] == account.id)
+                {
+                    token = new AccessToken(account.id, kept[1].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList());
+                }
+            }
             if (onInitComplete != null)
             {
                 onInitComplete();
@@ -101,6 +119,7 @@ namespace Facebook.Unity
                 granted.AddRange(permissions.Except(granted));
             }
             token = new AccessToken(account.id, granted);
+            File.WriteAllLines(TokenPath, new string[] { account.id, string.Join(",", granted) });
             Console.WriteLine("[Facebook] login " + account.name + " (" + account.id + "): " + string.Join(",", granted));
 
             Dictionary<string, object> answer = new Dictionary<string, object>();
@@ -115,6 +134,7 @@ namespace Facebook.Unity
         {
             token = null;
             account = null;
+            File.Delete(TokenPath);
             Console.WriteLine("[Facebook] logout");
         }
 
