@@ -124,7 +124,7 @@ namespace UnityEngine
 
         static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy)
+            if (!includeInactive && !go.activeSelf)
             {
                 return;
             }
