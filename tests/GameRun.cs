@@ -12,6 +12,7 @@ public class GameRun
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "tiles99-" + Guid.NewGuid().ToString("N"));
     public string Account = string.Empty;
     public bool NoVideo;
+    public string ParseDir;
 
     public string DataDir { get { return Path.Combine(Dir, "data"); } }
     public string WebDir { get { return Path.Combine(Dir, "web"); } }
@@ -19,6 +20,7 @@ public class GameRun
     public GameRun()
     {
         Directory.CreateDirectory(DataDir);
+        ParseDir = Path.Combine(Dir, "parse");
     }
 
     public void SetAccount(string json)
@@ -67,7 +69,7 @@ public class GameRun
         info.WorkingDirectory = Dir;
         info.Environment["OG_DATA_DIR"] = DataDir;
         info.Environment["OG_WEB_DIR"] = WebDir;
-        info.Environment["OG_PARSE_DIR"] = Path.Combine(Dir, "parse");
+        info.Environment["OG_PARSE_DIR"] = ParseDir;
         info.Environment["OG_FB_ACCOUNT"] = Account;
         info.Environment["OG_NO_VIDEO"] = NoVideo ? "1" : "";
         using (Process process = Process.Start(info))
