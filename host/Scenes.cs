@@ -115,7 +115,9 @@ public static class Scenes
         pause.m_bgmImage = Image(pause.m_canvas, "Music Button");
         pause.m_sfxImage = Image(pause.m_canvas, "Sound Button");
         pause.m_inviteBtn = Image(pause.m_canvas, "Invite Button");
+        Text(pause.m_inviteBtn, "Invite Button Text").GetComponent<Text>().text = "Invite";
         pause.m_logoutBtn = Image(pause.m_canvas, "Logout Button");
+        Text(pause.m_logoutBtn, "Logout Button Text").GetComponent<Text>().text = "Logout";
 
         TutorialScene tutorial = Scene<TutorialScene>("TutorialScene");
         tutorial.m_tileImage0 = Image(tutorial.m_canvas, "Tile Image 0");
