@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Xml.Serialization;
@@ -46,6 +48,33 @@ public class GameRun
         {
             return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
         }
+    }
+
+    /// <summary>
+    /// A saved player at a level, past the hint tutorial.
+    /// </summary>
+    public static GameDb SavedGame(int level, int highscore)
+    {
+        return new GameDb { isVirginDb = false, gameDbSchemaVersion = 1, lastScore = level, highscore = highscore, lastHighscore = highscore,
+            hasPlayHintAnimation = true, levelBestTimeInSecond = new List<float>(), levelBestNumOfStep = new List<int>() };
+    }
+
+    /// <summary>
+    /// Serves the live config as the config server would.
+    /// </summary>
+    public void ServeConfig(RemoteConfig config)
+    {
+        StringWriter writer = new StringWriter();
+        new XmlSerializer(typeof(RemoteConfig)).Serialize(writer, config);
+        WriteWeb("config-server.example/tiles99.xml", writer.ToString());
+    }
+
+    /// <summary>
+    /// The screens that `show` printed, in order.
+    /// </summary>
+    public static string[] Screens(string output)
+    {
+        return output.Split("== screen ==").Skip(1).Select(x => x.Substring(0, x.IndexOf("== end =="))).ToArray();
     }
 
     public void WriteWeb(string hostAndPath, string text)

@@ -13,18 +13,14 @@ public class GameTests
     static GameRun At(int level, Action<GameDb> set = null)
     {
         GameRun game = new GameRun();
-        GameDb db = new GameDb { isVirginDb = false, gameDbSchemaVersion = 1, lastScore = level, highscore = level, lastHighscore = level };
+        GameDb db = GameRun.SavedGame(level, level);
+        db.hasPlayHintAnimation = false;
         if (set != null)
         {
             set(db);
         }
         game.SaveModel(db);
         return game;
-    }
-
-    static string[] Screens(string output)
-    {
-        return output.Split("== screen ==").Skip(1).Select(x => x.Substring(0, x.IndexOf("== end =="))).ToArray();
     }
 
     static string Timer(string screen)
@@ -36,7 +32,7 @@ public class GameTests
     public void SplashHandsOverToTheSavedLevel()
     {
         GameRun game = new GameRun();
-        string[] first = Screens(game.Run("wait 1;show;wait 4;show"));
+        string[] first = GameRun.Screens(game.Run("wait 1;show;wait 4;show"));
         Assert.DoesNotContain("GameScene", first[0]);
         Assert.Contains("scenes: GameScene", first[1]);
         Assert.Contains("Title Text: 0", first[1]);
@@ -60,7 +56,7 @@ public class GameTests
         });
         // tap 1 sits at a row's end, beside the empty slot's index but not its row
         string output = game.Run("wait 5;tap 2;wait 0.5;tap 1;wait 0.5;show;tap 4;wait 0.5;tap 5;wait 4;show");
-        string[] screens = Screens(output);
+        string[] screens = GameRun.Screens(output);
         Assert.Contains("board:\n  1 2\n  . 4\n  3 5\n", screens[0]);
         Assert.Contains("Step Text: 1 steps", screens[0]);
         Assert.Contains("> tap 1\n[Audio] WrongTapSFX\n", output);
@@ -80,7 +76,7 @@ public class GameTests
     {
         GameRun game = new GameRun();
         // 3 and then 2 are legal slides, but not the tiles the hand points at
-        string[] screens = Screens(game.Run("wait 5;tap 3;tap 1;wait 0.5;tap 0;wait 0.5;tap 2;wait 0.5;show;tap 1;wait 0.5;show"));
+        string[] screens = GameRun.Screens(game.Run("wait 5;tap 3;tap 1;wait 0.5;tap 0;wait 0.5;tap 2;wait 0.5;show;tap 1;wait 0.5;show"));
         Assert.Contains("board:\n  . 1\n  3 2\n", screens[0]);
         Assert.Contains("Step Text: 1 steps", screens[0]);
         Assert.Contains("board:\n  1 .\n  3 2\n", screens[1]);
@@ -118,7 +114,7 @@ public class GameTests
         GameRun game = At(11);
         string output = game.Run("wait 5;show;press GameScene.OnTutorialPanelDown;wait 2;press GameScene.OnHintTextTouchDown;wait 1;tap 2;show;"
             + "press GameScene.OnHintTextTouchUp;wait 0.5;tap 2;wait 0.5;show");
-        string[] screens = Screens(output);
+        string[] screens = GameRun.Screens(output);
         Assert.Contains("First 15s is free!", screens[0]);
         Assert.DoesNotContain("Hint Text", screens[0]);
         int left = int.Parse(Regex.Match(screens[1], @"Coin Text: PEEK\\n(\d+)ms").Groups[1].Value);
@@ -163,7 +159,7 @@ public class GameTests
             + "press PauseScene.OnSFXButtonClicked;press PauseScene.OnBGMButtonClicked;press PauseScene.OnAddLevelButtonClicked;show;"
             + "press PauseScene.OnSubLevelButtonClicked;press PauseScene.OnSubLevelButtonClicked;press PauseScene.OnSubLevelButtonClicked;"
             + "press PauseScene.OnSubLevelButtonClicked;show;press PauseScene.OnAddLevelButtonClicked;press PauseScene.OnPlayButtonClicked;wait 3;show");
-        string[] screens = Screens(output);
+        string[] screens = GameRun.Screens(output);
         Assert.Contains("scenes: GameScene, PauseScene\n", screens[0]);
         Assert.Contains("Level Text: Lv 3", screens[0]);
         Assert.Equal(Timer(screens[0]), Timer(screens[1]));
@@ -198,7 +194,7 @@ public class GameTests
     {
         GameRun game = At(1);
         string output = game.Run("wait 5;tap 2;wait 0.5;press GameScene.OnRetryBtnTouchDown;wait 3;show");
-        string screen = Screens(output)[0];
+        string screen = GameRun.Screens(output)[0];
         Assert.Contains("Title Text: 1", screen);
         Assert.Contains("Step Text: 0 steps", screen);
         Assert.Contains("board:\n  1 2\n  3 4\n  . 5\n", screen);
@@ -211,21 +207,21 @@ public class GameTests
     {
         GameRun game = At(5);
         string failed = game.Run("wait 5;show;press GameScene.LoginFbButtonClicked;alert 0;show");
-        Assert.Contains("Login Text: Login", Screens(failed)[0]);
+        Assert.Contains("Login Text: Login", GameRun.Screens(failed)[0]);
         Assert.Contains("[Alert] Facebook Login Unsuccessful", failed);
-        Assert.Contains("Login Text: Login", Screens(failed)[1]);
+        Assert.Contains("Login Text: Login", GameRun.Screens(failed)[1]);
 
         game.SetAccount(Account);
         string output = game.Run("wait 5;press GameScene.LoginFbButtonClicked;alert 1;show;"
             + "press GameScene.OnPauseTextTouchDown;show;press PauseScene.OnInviteButtonClicked;press PauseScene.OnLogoutButtonClicked;show");
         Assert.Contains("[Alert] Facebook Login Successful", output);
         Assert.Contains("(Add Friends.)\n[Facebook] app request \"Invite: Invite Your Friends!\" to 3\n", output);
-        Assert.DoesNotContain("Login Text", Screens(output)[0]);
+        Assert.DoesNotContain("Login Text", GameRun.Screens(output)[0]);
         Assert.Contains("> press PauseScene.OnInviteButtonClicked\n[Audio] ButtonSFX\n[Facebook] app request \"Invite: Invite Your Friends!\" to 3\n", output);
-        Assert.Contains("Logout Button Text: Logout", Screens(output)[1]);
+        Assert.Contains("Logout Button Text: Logout", GameRun.Screens(output)[1]);
         Assert.Contains("[Alert] Facebook Logout Successful", output);
-        Assert.DoesNotContain("Logout Button Text", Screens(output)[2]);
-        Assert.DoesNotContain("Invite Button Text", Screens(output)[2]);
+        Assert.DoesNotContain("Logout Button Text", GameRun.Screens(output)[2]);
+        Assert.DoesNotContain("Invite Button Text", GameRun.Screens(output)[2]);
         Assert.False(game.LoadModel<FacebookDb>().isAppLoggedIn);
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
-using System.Xml.Serialization;
 using com.rentelor.OGUtil.Db;
 using Xunit;
 
@@ -13,22 +12,11 @@ public class RuleTests
     const string Solve2 = "tap 3;wait 1;tap 2;wait 1;tap 4;wait 1;tap 5;";
     const string Solve3 = "tap 4;wait 1;tap 2;wait 1;tap 3;wait 1;tap 5;";
 
-    static GameDb AtLevel(int level, int highscore)
-    {
-        return new GameDb { isVirginDb = false, gameDbSchemaVersion = 1, lastScore = level, highscore = highscore,
-            lastHighscore = highscore, hasPlayHintAnimation = true,
-            levelBestTimeInSecond = new List<float>(), levelBestNumOfStep = new List<int>() };
-    }
-
     static void LiveConfig(GameRun game, Action<RemoteConfig> set)
     {
         RemoteConfig config = new RemoteConfig { ConfigVersion = 1 };
         set(config);
-        using (StringWriter writer = new StringWriter())
-        {
-            new XmlSerializer(typeof(RemoteConfig)).Serialize(writer, config);
-            game.WriteWeb("config-server.example/tiles99.xml", writer.ToString());
-        }
+        game.ServeConfig(config);
     }
 
     // What the program printed while running the given command (up to the next command).
@@ -71,7 +59,7 @@ public class RuleTests
     {
         GameRun game = new GameRun();
         // Level 1 is {0,1,2,3,5,4}: the empty slot is position 4, right after position 3 in the list.
-        game.SaveModel(AtLevel(1, 1));
+        game.SaveModel(GameRun.SavedGame(1, 1));
         string output = game.Run("wait 5;tap 3;wait 1;show;tap 5;wait 0.5;show");
         string[] screens = output.Split("== screen ==");
         Assert.Contains("WrongTapSFX", During(output, "tap 3"));
@@ -86,7 +74,7 @@ public class RuleTests
     public void InterstitialTimingWithoutRepeatStopsAtTheListsEnd()
     {
         GameRun game = new GameRun();
-        game.SaveModel(AtLevel(1, 1));
+        game.SaveModel(GameRun.SavedGame(1, 1));
         LiveConfig(game, c => c.OGAdMgrInterstitialShowTimingString = "{0,30}");
         string output = game.Run("wait 5;" + Solve1 + "wait 8;" + Solve2 + "wait 9;wait 30;" + Solve3 + "wait 10");
         Assert.Contains("interstitial shown", During(output, "wait 8"));
@@ -107,7 +95,7 @@ public class RuleTests
     public void RateUsTimingRepeatsTheLastGapAfterMinusOne()
     {
         GameRun game = new GameRun();
-        game.SaveModel(AtLevel(11, 11));
+        game.SaveModel(GameRun.SavedGame(11, 11));
         game.SaveModel(new OGStatsDb { appTimeInSeconds = 100 });
         OGShowTimingDb shown = new OGShowTimingDb { dbSchemaVersion = 2 };
         shown.dataList.Add(new ShowTimingData { identifier = "OGRateUs", lastShowTime = 100, showCount = 2 });
@@ -142,18 +130,18 @@ public class RuleTests
     public void RateUsPromptNeedsItsConditions()
     {
         GameDb saved;
-        string lowHighscore = RateAfterLevel11(AtLevel(11, 11), 13, false, false, "", out saved);
+        string lowHighscore = RateAfterLevel11(GameRun.SavedGame(11, 11), 13, false, false, "", out saved);
         Assert.DoesNotContain("[Alert]", lowHighscore);
 
         // Highscore 30 stays; the last score 12 is below 75% of it.
-        string lowLastScore = RateAfterLevel11(AtLevel(11, 30), 12, false, false, "", out saved);
+        string lowLastScore = RateAfterLevel11(GameRun.SavedGame(11, 30), 12, false, false, "", out saved);
         Assert.Equal(30, saved.highscore);
         Assert.DoesNotContain("[Alert]", lowLastScore);
 
-        string rated = RateAfterLevel11(AtLevel(11, 11), 12, true, false, "", out saved);
+        string rated = RateAfterLevel11(GameRun.SavedGame(11, 11), 12, true, false, "", out saved);
         Assert.DoesNotContain("[Alert]", rated);
 
-        string inReview = RateAfterLevel11(AtLevel(11, 11), 12, false, true, "alert 1;wait 1", out saved);
+        string inReview = RateAfterLevel11(GameRun.SavedGame(11, 11), 12, false, true, "alert 1;wait 1", out saved);
         Assert.Contains("[Alert] Love This Game?: Rate us, please?  :)", inReview);
         Assert.DoesNotContain("One Time Offer", inReview);
         Assert.Contains("[URL] market://details?id=", inReview);

@@ -8,11 +8,6 @@ public class SampleTests
     const string Coin = "press GameSceneSample.OnAddCoinClick;";
     const string End = "press GameSceneSample.OnEndGameClick;wait 1;";
 
-    static string[] Screens(string output)
-    {
-        return output.Split("== screen ==");
-    }
-
     [Fact]
     public void SampleNeedsItsFlag()
     {
@@ -35,15 +30,15 @@ public class SampleTests
         GameRun game = new GameRun();
         string output = game.Run("wait 5;" + Play + Score + Score + Score + Score + Score + Coin + Coin + End
             + "show;press MilestoneSceneSample.OnContinueButtonClicked;wait 1;show", sample: true);
-        string[] screens = Screens(output);
-        Assert.Contains("scenes: GameSceneSample, MilestoneSceneSample", screens[1]);
-        Assert.Contains("Character Name Text: Dog\n", screens[1]);
-        Assert.Contains("scenes: ResultSceneSample", screens[2]);
-        Assert.Contains("Score Text: 5", screens[2]);
-        Assert.Contains("Best Text: BEST 5", screens[2]);
-        Assert.Contains("Coin Earned Text: +2 EARNED", screens[2]);
-        Assert.Contains("NEW RECORD OF 5 FLOORS!!", screens[2]);
-        Assert.Contains("GET 10 FLOORS TO UNLOCK!!", screens[2]);
+        string[] screens = GameRun.Screens(output);
+        Assert.Contains("scenes: GameSceneSample, MilestoneSceneSample", screens[0]);
+        Assert.Contains("Character Name Text: Dog\n", screens[0]);
+        Assert.Contains("scenes: ResultSceneSample", screens[1]);
+        Assert.Contains("Score Text: 5", screens[1]);
+        Assert.Contains("Best Text: BEST 5", screens[1]);
+        Assert.Contains("Coin Earned Text: +2 EARNED", screens[1]);
+        Assert.Contains("NEW RECORD OF 5 FLOORS!!", screens[1]);
+        Assert.Contains("GET 10 FLOORS TO UNLOCK!!", screens[1]);
         Assert.DoesNotContain("[Exception]", output);
 
         GameDb db = game.LoadModel<GameDb>();
@@ -78,9 +73,9 @@ public class SampleTests
         game.SaveModel(db);
         string rich = game.Run("wait 5;press HomeSceneSample.OnShopClick;press CoinShopButtonSample.OnLockButtonClicked 2;show;"
             + "press CoinShopButtonSample.OnCharacterButtonClicked 2;wait 1;show", sample: true);
-        string[] screens = Screens(rich);
-        Assert.Contains("Coin Text: 0", screens[1]);
-        Assert.Contains("scenes: HomeSceneSample", screens[2]);
+        string[] screens = GameRun.Screens(rich);
+        Assert.Contains("Coin Text: 0", screens[0]);
+        Assert.Contains("scenes: HomeSceneSample", screens[1]);
         Assert.DoesNotContain("[Exception]", rich);
         db = game.LoadModel<GameDb>();
         Assert.False(db.charactersForCoin[1].isLocked);
@@ -96,14 +91,14 @@ public class SampleTests
         string output = game.Run("wait 5;press HomeSceneSample.OnSettingClick;toggle Music Toggle;toggle Sound Toggle;"
             + "press SettingSceneSample.OnCreditClick;show;press CreditsSceneSample.OnBackHomeClick;show;"
             + "press SettingSceneSample.OnFeedbackClick;type Nice;wait 1;press SettingSceneSample.OnFBLogoutClick", sample: true);
-        string[] screens = Screens(output);
+        string[] screens = GameRun.Screens(output);
         // Music off leaves the click sound on; sound off silences it.
         string afterMusic = output.Substring(output.IndexOf("> toggle Music Toggle"));
         Assert.Contains("[Audio] UI_buttonClickedSfx", afterMusic.Substring(0, afterMusic.IndexOf("> toggle Sound Toggle")));
         Assert.DoesNotContain("[Audio]", output.Substring(output.IndexOf("> toggle Sound Toggle")));
-        Assert.Contains("scenes: CreditsSceneSample", screens[1]);
-        Assert.Contains("Programmer Text: " + OGKeySample.ProgrammerName, screens[1]);
-        Assert.Contains("scenes: SettingSceneSample", screens[2]);
+        Assert.Contains("scenes: CreditsSceneSample", screens[0]);
+        Assert.Contains("Programmer Text: " + OGKeySample.ProgrammerName, screens[0]);
+        Assert.Contains("scenes: SettingSceneSample", screens[1]);
         Assert.Contains("[WWW] POST https://config-server.example/feedback", output);
         Assert.Contains("feedback=Nice", File.ReadAllText(Path.Combine(game.WebDir, "config-server.example/feedback")));
         Assert.Contains("[Alert] FB Logout: fb has log out", output);
@@ -123,18 +118,18 @@ public class SampleTests
         string output = game.Run("wait 5;press HomeSceneSample.OnFBLoginClick;alert 0;show;"
             + "press HomeSceneSample.OnLeaderBoardClick;alert 0;wait 1;show;"
             + "press HomeSceneSample.OnLeaderBoardClick;alert 1;wait 1;show", sample: true);
-        string[] screens = Screens(output);
+        string[] screens = GameRun.Screens(output);
         Assert.Contains("[Alert] FB Login: Success!", output);
-        Assert.Contains("Leaderboard Text: Leaderboard", screens[1]);
-        Assert.DoesNotContain("FB Login Text", screens[1]);
+        Assert.Contains("Leaderboard Text: Leaderboard", screens[0]);
+        Assert.DoesNotContain("FB Login Text", screens[0]);
         // "cancel" goes back home.
-        Assert.Contains("scenes: HomeSceneSample", screens[2]);
+        Assert.Contains("scenes: HomeSceneSample", screens[1]);
         Assert.Contains("[Alert] Leader Board:", output);
-        Assert.Contains("scenes: LeaderboardSceneSample", screens[3]);
-        Assert.Contains("Name Text: Ann\nScore Text: 3 pts", screens[3]);
-        Assert.Contains("Name Text: Bob\nScore Text: 5 pts", screens[3]);
-        Assert.DoesNotContain("Cid", screens[3]);
-        Assert.DoesNotContain("no push permission", screens[3]);
+        Assert.Contains("scenes: LeaderboardSceneSample", screens[2]);
+        Assert.Contains("Name Text: Ann\nScore Text: 3 pts", screens[2]);
+        Assert.Contains("Name Text: Bob\nScore Text: 5 pts", screens[2]);
+        Assert.DoesNotContain("Cid", screens[2]);
+        Assert.DoesNotContain("no push permission", screens[2]);
         Assert.DoesNotContain("[Exception]", output);
     }
 
@@ -147,17 +142,17 @@ public class SampleTests
             + "press ResultSceneSample.OnShareClick;press ResultSceneSample.OnRateClick;alert 0;press ResultSceneSample.OnShopClick;show;"
             + "press ShopSceneSample.OnBackHomeClick;" + Play + End + "press ResultSceneSample.OnRetryClick;show;" + End
             + "press ResultSceneSample.OnHomeClick;wait 1;show", sample: true);
-        string[] screens = Screens(output);
+        string[] screens = GameRun.Screens(output);
         Assert.Contains("[URL] http://www.gamepublisher.example/othergames.html", output);
         Assert.Contains("[URL] market://details?id=", output);
         Assert.Contains("[Alert] Love This Game?", output);
-        Assert.Contains("scenes: ShopSceneSample", screens[1]);
+        Assert.Contains("scenes: ShopSceneSample", screens[0]);
         Assert.Contains("[Share] ", output);
-        Assert.Contains("scenes: ShopSceneSample", screens[2]);
-        Assert.Contains("scenes: GameSceneSample", screens[3]);
-        Assert.Contains("Score Text: Score : 0", screens[3]);
-        Assert.Contains("scenes: HomeSceneSample", screens[4]);
-        Assert.Contains("Highscore Text: BEST 1", screens[4]);
+        Assert.Contains("scenes: ShopSceneSample", screens[1]);
+        Assert.Contains("scenes: GameSceneSample", screens[2]);
+        Assert.Contains("Score Text: Score : 0", screens[2]);
+        Assert.Contains("scenes: HomeSceneSample", screens[3]);
+        Assert.Contains("Highscore Text: BEST 1", screens[3]);
         Assert.DoesNotContain("[Exception]", output);
         Assert.Equal(3, game.LoadModel<GameDb>().numOfRetries);
     }
@@ -168,11 +163,11 @@ public class SampleTests
         GameRun game = new GameRun();
         string output = game.Run("wait 5;background;foreground;show;" + Play + Score
             + "background;wait 1;foreground;show;press PauseSceneSample.OnResumeClick;wait 1;show", sample: true);
-        string[] screens = Screens(output);
-        Assert.Contains("scenes: HomeSceneSample\n", screens[1]);
-        Assert.Contains("scenes: GameSceneSample, PauseSceneSample", screens[2]);
-        Assert.Contains("scenes: GameSceneSample\n", screens[3]);
-        Assert.Contains("Score Text: Score : 1", screens[3]);
+        string[] screens = GameRun.Screens(output);
+        Assert.Contains("scenes: HomeSceneSample\n", screens[0]);
+        Assert.Contains("scenes: GameSceneSample, PauseSceneSample", screens[1]);
+        Assert.Contains("scenes: GameSceneSample\n", screens[2]);
+        Assert.Contains("Score Text: Score : 1", screens[2]);
         Assert.DoesNotContain("[Exception]", output);
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
-using System.Xml.Serialization;
 using Xunit;
 
 public class ServiceTests
@@ -11,19 +10,6 @@ public class ServiceTests
         + "\"friends\": [{\"id\": \"2\", \"name\": \"Bob\", \"pictureUrl\": \"\", \"score\": 5, \"playsGame\": true}]}";
     // Level 0's board {2,0,3,1} solves in the three taps its tutorial shows.
     const string Level0 = "tap 0;wait 0.5;tap 1;wait 0.5;tap 3;wait 4;";
-
-    static string Xml(RemoteConfig config)
-    {
-        StringWriter writer = new StringWriter();
-        new XmlSerializer(typeof(RemoteConfig)).Serialize(writer, config);
-        return writer.ToString();
-    }
-
-    static GameDb SavedAt(int level)
-    {
-        return new GameDb { isVirginDb = false, gameDbSchemaVersion = 1, lastScore = level, highscore = level, lastHighscore = level,
-            hasPlayHintAnimation = true, levelBestTimeInSecond = new List<float>(), levelBestNumOfStep = new List<int>() };
-    }
 
     static List<JsonElement> Rows(GameRun game, string className)
     {
@@ -41,7 +27,7 @@ public class ServiceTests
         bob.ParseDir = game.ParseDir;
         bob.SetAccount("{\"id\": \"2\", \"name\": \"Bob\", \"pictureUrl\": \"\", \"score\": 5, "
             + "\"friends\": [{\"id\": \"1\", \"name\": \"Ann\", \"pictureUrl\": \"\", \"score\": 3, \"playsGame\": true}]}");
-        bob.SaveModel(SavedAt(5));
+        bob.SaveModel(GameRun.SavedGame(5, 5));
         bob.Run("wait 5;press GameScene.LoginFbButtonClicked;alert 0;tap 3;wait 0.2;tap 1;wait 0.2;tap 0;wait 0.2;tap 2;wait 0.2;tap 4;wait 0.2;tap 5;wait 4");
         string output = game.Run("wait 5;press GameScene.LoginFbButtonClicked;alert 0;wait 11;show;" + Level0);
         Assert.Contains("Name Text: Bob\nLevel Text: 05\nName Text: You\nLevel Text: 00", output);
@@ -55,7 +41,7 @@ public class ServiceTests
     public void LastLevelClosesWithAlertAndSendsFeedback()
     {
         GameRun game = new GameRun();
-        game.SaveModel(SavedAt(35));
+        game.SaveModel(GameRun.SavedGame(35, 35));
         // Level 35's board {8,6,7,5,4,3,0,1,2} (3x3) solved by a shortest sequence of taps.
         string taps = string.Join("", new int[] { 1, 4, 7, 6, 3, 0, 1, 4, 7, 6, 3, 4, 5, 2, 1, 0, 3, 4, 5, 8, 7, 4, 1, 2, 5, 8 }
             .Select(i => "tap " + i + ";wait 0.2;"));
@@ -71,8 +57,8 @@ public class ServiceTests
     public void GameOverOffersIncentRatingThenInterstitialAndPauseMenuRates()
     {
         GameRun game = new GameRun();
-        game.WriteWeb("config-server.example/tiles99.xml", Xml(new RemoteConfig { ConfigVersion = 1, OGRateUsIncentPromptMinimumHighscore = 1,
-            OGRateUsShowTimingString = "{0,-1}", OGAdMgrInterstitialShowTimingString = "{0,-1}", OGRateUsIncentCoins = 3000 }));
+        game.ServeConfig(new RemoteConfig { ConfigVersion = 1, OGRateUsIncentPromptMinimumHighscore = 1,
+            OGRateUsShowTimingString = "{0,-1}", OGAdMgrInterstitialShowTimingString = "{0,-1}", OGRateUsIncentCoins = 3000 });
         // Level 1 ({0,1,2,3,5,4}) solves with one tap.
         string output = game.Run("wait 5;" + Level0 + "show;alert 1;alert 0;tap 5;wait 4;show;press GameScene.OnPauseTextTouchDown;press PauseScene.OnRateButtonClicked;show;alert 1");
         string[] parts = output.Split("> show");
@@ -106,7 +92,7 @@ public class ServiceTests
         GameRun game = new GameRun();
         string offline = game.Run("wait 5");
         Assert.DoesNotContain("[MAT]", offline);
-        game.WriteWeb("config-server.example/tiles99.xml", Xml(new RemoteConfig { ConfigVersion = 2, OGAdMgrVideoAdIncentCoins = 777 }));
+        game.ServeConfig(new RemoteConfig { ConfigVersion = 2, OGAdMgrVideoAdIncentCoins = 777 });
         string output = game.Run("wait 5;press GameScene.OnHintTextTouchDown;show");
         Assert.Contains("[MAT] init YOUR_MAT_ADVERTISER_ID", output);
         Assert.Contains("alert: Peek Over: Watch a video & earn 777ms of peeking?", output);
@@ -166,7 +152,7 @@ public class ServiceTests
     public void GoingToBackgroundStopsTheTimer()
     {
         GameRun game = new GameRun();
-        game.SaveModel(SavedAt(1));
+        game.SaveModel(GameRun.SavedGame(1, 1));
         // A tap away from the empty slot starts the timer without moving anything.
         string output = game.Run("wait 5;tap 0;wait 1;background;show;wait 2;foreground;wait 1;show");
         string[] timers = output.Split('\n').Where(l => l.StartsWith("Timer Text: ")).ToArray();
