@@ -37,11 +37,6 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get; private set; }
 
-        public static bool IsLoggedIn
-        {
-            get { return token != null; }
-        }
-
         /// <summary>
         /// Restores the login kept on the device, as the SDK does, while the account file still names that user.
         /// </summary>

@@ -20,11 +20,6 @@ namespace UnityEngine
             Write("[Warning] ", message);
         }
 
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write("[Warning] ", string.Format(format, args));
-        }
-
         public static void LogError(object message)
         {
             Write("[Error] ", message);

@@ -35,11 +35,6 @@ namespace UnityEngine
             return (int)Math.Floor(f);
         }
 
-        public static int CeilToInt(float f)
-        {
-            return (int)Math.Ceiling(f);
-        }
-
         public static int RoundToInt(float f)
         {
             return (int)Math.Round(f);
@@ -53,18 +48,6 @@ namespace UnityEngine
         public static float value
         {
             get { return (float)random.NextDouble(); }
-        }
-
-        // min and max both included
-        public static float Range(float min, float max)
-        {
-            return min + (float)random.NextDouble() * (max - min);
-        }
-
-        // max excluded
-        public static int Range(int min, int max)
-        {
-            return max <= min ? min : random.Next(min, max);
         }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
             get { return (float)unscaledNow; }
         }
 
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaledNow; }
-        }
-
         public static float timeScale
         {
             get { return m_timeScale; }

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         public WWW(string url) : this(url, null)
         {
@@ -70,10 +70,6 @@ namespace UnityEngine
                 }
                 return texture;
             }
-        }
-
-        public void Dispose()
-        {
         }
 
         static string LocalFile(string url)
