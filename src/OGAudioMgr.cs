@@ -57,12 +57,6 @@ public class OGAudioMgr : Singleton<OGAudioMgr>
         BgmSource.mute = !isEnabled;
     }
 
-    public void EnabledAll(bool isEnabled)
-    {
-        EnabledSfx(isEnabled);
-        EnabledBgm(isEnabled);
-    }
-
     public void PlayBgm(AudioClip clip, bool loop)
     {
         if (clip == null)
