@@ -58,8 +58,6 @@ public class GameMgrSample : MonoBehaviour
         m_gameScene.ShowGameWorld();
         m_gameScene.Idle();
 
-        ShopSceneSample shopScene = ogs.SceneMgr.GetScene<ShopSceneSample>() as ShopSceneSample;
-        shopScene.Init();
         GoToHomeScene();
 	}
     

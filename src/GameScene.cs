@@ -515,9 +515,9 @@ public class GameScene : OGBaseScene {
 			if (!isTimerPaused) {
 				curLevelAccumTimeInSecond += Time.deltaTime;
 				OG.Datastore.GameDb.curLevelAccumTimeInSecond += Time.deltaTime;
-				// The first field is the seconds rounded to a whole number. The second is the
-				// fractional part in hundredths, e.g. 3.25 s shows as 3'25s.
-				m_timerText.GetComponent<Text>().text = string.Format("{0:0}'{1:00}s", curLevelAccumTimeInSecond, 100 * curLevelAccumTimeInSecond % 100);
+				// The first field is the whole seconds, cut off. The second is the
+				// fractional part in hundredths, also cut off, e.g. 3.25 s shows as 3'25s.
+				m_timerText.GetComponent<Text>().text = string.Format("{0}'{1:00}s", (int)curLevelAccumTimeInSecond, (int)(100 * curLevelAccumTimeInSecond) % 100);
 				m_stepText.GetComponent<Text>().text = string.Format("{0} steps", curLevelStepCount);
 			}
 

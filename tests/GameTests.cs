@@ -155,7 +155,7 @@ public class GameTests
         string output = game.Run("wait 5;tap 3;wait 0.5;press GameScene.OnPauseTextTouchDown;show;wait 1.3;show;"
             + "press PauseScene.OnTutorialButtonClicked;show;press TutorialScene.OnBackButtonClick;"
             + "press PauseScene.OnCreditButtonClicked;alert 0;press PauseScene.OnMoreGameButtonClicked;"
-            + "press PauseScene.OnResumeButtonClicked;wait 0.7;show;press GameScene.OnPauseTextTouchDown;"
+            + "press PauseScene.OnResumeButtonClicked;wait 1.22;show;press GameScene.OnPauseTextTouchDown;"
             + "press PauseScene.OnSFXButtonClicked;press PauseScene.OnBGMButtonClicked;press PauseScene.OnAddLevelButtonClicked;show;"
             + "press PauseScene.OnSubLevelButtonClicked;press PauseScene.OnSubLevelButtonClicked;press PauseScene.OnSubLevelButtonClicked;"
             + "press PauseScene.OnSubLevelButtonClicked;show;press PauseScene.OnAddLevelButtonClicked;press PauseScene.OnPlayButtonClicked;wait 3;show");
@@ -167,7 +167,8 @@ public class GameTests
         Assert.Contains("[Alert] Credit: RENTELOR STUDIO", output);
         Assert.Contains("[URL] https://play.google.com/store/apps/developer?id=Rentelor%20Studio", output);
         Assert.Contains("scenes: GameScene\n", screens[3]);
-        Assert.NotEqual(Timer(screens[1]), Timer(screens[3]));
+        // 0.5 s before the pause and 1.22 s after it (1.7167 s): seconds and hundredths are cut off, not rounded
+        Assert.Equal("1'71s", Timer(screens[3]));
         Assert.Contains("> press PauseScene.OnBGMButtonClicked\n> press PauseScene.OnAddLevelButtonClicked\n>", output);
         Assert.Contains("Level Text: Lv 3", screens[4]);
         Assert.Contains("Level Text: Lv 0", screens[5]);

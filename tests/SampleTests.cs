@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class SampleTests
@@ -75,6 +77,8 @@ public class SampleTests
             + "press CoinShopButtonSample.OnCharacterButtonClicked 2;wait 1;show", sample: true);
         string[] screens = GameRun.Screens(rich);
         Assert.Contains("Coin Text: 0", screens[0]);
+        Assert.Equal(new[] { "Yellow Bird", "Blue Bird", "Dog", "Dog 2" },
+            Regex.Matches(screens[0], "Character Name Text: (.*)").Cast<Match>().Select(m => m.Groups[1].Value));
         Assert.Contains("scenes: HomeSceneSample", screens[1]);
         Assert.DoesNotContain("[Exception]", rich);
         db = game.LoadModel<GameDb>();
