@@ -296,8 +296,11 @@ public class GameMgrSample : MonoBehaviour
         GameObject[] allObjects = GameObject.FindObjectsOfType<GameObject>();
         foreach (var obj in allObjects)
         {
-            // Children are visited again for every ancestor, so nested texts get the font scale
-            // applied more than once.
+            // Only root objects are searched, so each nested text gets the font scale once.
+            if (obj.transform.parent != null)
+            {
+                continue;
+            }
             Text[] texts = obj.GetComponentsInChildren<Text>(true);
             foreach (var text in texts)
             {

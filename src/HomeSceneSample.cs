@@ -27,9 +27,10 @@ public class HomeSceneSample : OGBaseScene
 
 		// set mask image opaque for blacken the screen asap.
 		m_transitionPanel.SetActive(true);
-		// Alpha is forced to 1 on each enable because the previous fade left the image fully
-		// transparent.
+		// Alpha is forced to 1 on each enable, the color's and the fade's, because the previous fade
+		// left the image fully transparent.
 		m_transitionPanel.GetComponent<Image>().color = new Color(0, 0, 0, 1);
+		m_transitionPanel.GetComponent<Image>().CrossFadeAlpha(1, 0, true);
 
 		m_newCharacterTagImage.SetActive(ogs.GameMgr.HasNewYetToPlayCharacters());
 	

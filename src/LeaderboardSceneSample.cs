@@ -101,17 +101,17 @@ public class LeaderboardSceneSample : OGBaseScene
 			meScorePanel.m_FbHeadImage.sprite = userPicture;
 		}
 		
-		// Sorted by id first, then by score; the second sort decides the final order.
-		OG.Facebook.Db.friends.Sort( 
-		                            delegate( FacebookUser x, FacebookUser y ) { return x.id.CompareTo( y.id ); });
-		
-		OG.Facebook.Db.friends.Sort( 
-		                            delegate( FacebookUser x, FacebookUser y ) { return x.score.CompareTo( y.score ); });
-		
 		// Instantiate friends to panel
 		
 		if( OG.Facebook.Db.friends != null )
 		{
+			// Sorted by id first, then by score; the second sort decides the final order.
+			OG.Facebook.Db.friends.Sort( 
+			                            delegate( FacebookUser x, FacebookUser y ) { return x.id.CompareTo( y.id ); });
+			
+			OG.Facebook.Db.friends.Sort( 
+			                            delegate( FacebookUser x, FacebookUser y ) { return x.score.CompareTo( y.score ); });
+			
 			for( int i = 0; i < OG.Facebook.Db.friends.Count; ++i )
 			{
 				FriendRowTemplate scorePanel = ((GameObject)Instantiate(m_friendRowTemplate, m_friendRowTemplate.transform.position, Quaternion.identity)).GetComponent<FriendRowTemplate>();

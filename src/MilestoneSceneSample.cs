@@ -63,14 +63,15 @@ public class MilestoneSceneSample : OGBaseScene
 	#region Private Methods
 
 	/// <summary>
-	/// Shrinks the character in 0.1s, then shows the next milestone or, if there is none, the
-	/// result scene.
+	/// Shrinks the character in 0.1s and destroys it, then shows the next milestone or, if there is
+	/// none, the result scene.
 	/// </summary>
 	private IEnumerator CloseOrShowNextMilestone()
 	{
 		float timer = 0.1f;
 		LeanTween.scale(m_characterImagePrefab, Vector3.zero, timer);
 		yield return new WaitForSeconds(timer);
+		Destroy(m_characterImagePrefab);
 
 		if(ogs.GameMgr.GoToMilestoneSceneIfNeeded() == false)
 		{

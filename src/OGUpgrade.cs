@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -88,7 +89,7 @@ public class OGUpgrade : Singleton<OGUpgrade>, IOGUpgrade
         bool needOptionUpgrade = false;
         try
         {
-            needOptionUpgrade = Convert.ToDouble(m_latestAppVersion) > Convert.ToDouble(m_currVersion);
+            needOptionUpgrade = Convert.ToDouble(m_latestAppVersion, CultureInfo.InvariantCulture) > Convert.ToDouble(m_currVersion, CultureInfo.InvariantCulture);
         }
         catch (Exception e)
         {
@@ -108,7 +109,7 @@ public class OGUpgrade : Singleton<OGUpgrade>, IOGUpgrade
         foreach (var num in array)
         {
             // This conversion runs outside a try, unlike the one in CheckOptionUpgrade.
-            if (num == Convert.ToDouble(m_currVersion))
+            if (num == Convert.ToDouble(m_currVersion, CultureInfo.InvariantCulture))
             {
                 needCompulsoryUpgrade = true;
                 break;

@@ -120,12 +120,12 @@ public class ShopSceneSample : OGBaseScene
     }
 
     /// <summary>
-    /// The object is deactivated at once, so the 0.2s shrink is not seen.
+    /// The object is deactivated once the 0.2s shrink ends.
     /// </summary>
     public void CloseMilestoneLockedDialog()
     {
-        LeanTween.scale(m_milestoneCharacterLockedDialog, Vector3.zero, 0.2f);
-        m_milestoneCharacterLockedDialog.SetActive(false);
+        LeanTween.scale(m_milestoneCharacterLockedDialog, Vector3.zero, 0.2f)
+            .setOnComplete(() => m_milestoneCharacterLockedDialog.SetActive(false));
     }
 
     /// <summary>

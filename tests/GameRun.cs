@@ -14,6 +14,7 @@ public class GameRun
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "tiles99-" + Guid.NewGuid().ToString("N"));
     public string Account = string.Empty;
     public bool NoVideo;
+    public string Locale = string.Empty;
     public string ParseDir;
 
     public string DataDir { get { return Path.Combine(Dir, "data"); } }
@@ -101,6 +102,10 @@ public class GameRun
         info.Environment["OG_PARSE_DIR"] = ParseDir;
         info.Environment["OG_FB_ACCOUNT"] = Account;
         info.Environment["OG_NO_VIDEO"] = NoVideo ? "1" : "";
+        if (Locale.Length > 0)
+        {
+            info.Environment["LC_ALL"] = Locale;
+        }
         using (Process process = Process.Start(info))
         {
             process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");

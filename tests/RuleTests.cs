@@ -81,6 +81,7 @@ public class RuleTests
         Assert.DoesNotContain("interstitial shown", During(output, "wait 9"));
         Assert.Contains("interstitial shown", During(output, "wait 10"));
         Assert.Equal(2, Count(output, "interstitial shown"));
+        Assert.Equal(1, game.LoadModel<OGShowTimingDb>().dbSchemaVersion);
 
         // The next launch keeps the two shows: past the list's end there are none, however long it waits.
         GameDb db = game.LoadModel<GameDb>();
@@ -97,7 +98,7 @@ public class RuleTests
         GameRun game = new GameRun();
         game.SaveModel(GameRun.SavedGame(11, 11));
         game.SaveModel(new OGStatsDb { appTimeInSeconds = 100 });
-        OGShowTimingDb shown = new OGShowTimingDb { dbSchemaVersion = 2 };
+        OGShowTimingDb shown = new OGShowTimingDb { dbSchemaVersion = 1 };
         shown.dataList.Add(new ShowTimingData { identifier = "OGRateUs", lastShowTime = 100, showCount = 2 });
         game.SaveModel(shown);
         LiveConfig(game, c => { c.OGRateUsShowTimingString = "{0,30,-1}"; c.OGRateUsIncentPromptMinimumHighscore = 12; });
@@ -162,6 +163,13 @@ public class RuleTests
         Assert.DoesNotContain("New Version Available", notANumber);
         Assert.Contains("[Error] Exception caught: System.FormatException", notANumber);
         Assert.DoesNotContain("[Exception]", notANumber);
+
+        // A comma-decimal locale reads the versions with a dot all the same.
+        GameRun comma = new GameRun { Locale = "de_DE.UTF-8" };
+        comma.SaveModel(new RemoteConfig { OGUpgradeAndroidLatestAppVersion = "3" });
+        Assert.Contains("[Alert] New Version Available: A new version", comma.Run("wait 5"));
+        comma.SaveModel(new RemoteConfig { OGUpgradeAndroidCompulsoryUpgradeAppVersion = "{2.1}" });
+        Assert.Contains("[Alert] New Version Available: There is a new version", comma.Run("wait 5"));
     }
 
     [Fact]

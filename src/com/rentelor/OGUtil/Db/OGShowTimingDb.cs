@@ -39,11 +39,8 @@ namespace com.rentelor.OGUtil.Db
                 {
                     switch (s_db.dbSchemaVersion)
                     {
-                        // Jumps straight to the app version, and the increment after the switch
-                        // then pushes it one past. For example, 0 becomes 1 and then 2, with
-                        // AppDbSchemaVersion at 1.
+                        // Version 0 needs no change: the increment after the switch makes it 1.
                         case 0:
-                            s_db.dbSchemaVersion = s_db.AppDbSchemaVersion;
                             break;
                     }
                     s_db.dbSchemaVersion++;
