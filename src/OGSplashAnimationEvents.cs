@@ -40,14 +40,14 @@ public class OGSplashAnimationEvents : MonoBehaviour
 
     public void Init()
     {
-		Application.targetFrameRate = 60;
+		Application.targetFrameRate = OGKeyTech.GameFps;
 		isLoading = false;
 		audioSource = gameObject.AddComponent<AudioSource>(); 
 		// Keeps the splash alive across the level load so its animation can finish over the new
 		// scene.
 		DontDestroyOnLoad(OGSplash);
 		animator = GetComponent<Animator>();
-		if(OGKey.SplashVersion == 0)
+		if(OGKey.SplashVersion == SplashVersion.AnimationVer)
 		{
 			animator.enabled = true;
 			StartCoroutine(WaitSeconds(1f));
