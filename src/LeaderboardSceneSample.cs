@@ -24,7 +24,7 @@ public class LeaderboardSceneSample : OGBaseScene
 			// Placeholder message created in code and found again by name, so the name must match
 			// the lookups in OnViewDisable and GeneratePanels.
 			GameObject noPermissionPostText = new GameObject();
-			noPermissionPostText.name = string.Format("NoPushPermissionText", new object[0]);
+			noPermissionPostText.name = "NoPushPermissionText";
 			noPermissionPostText.transform.SetParent( m_canvas.transform );
 			noPermissionPostText.transform.localScale = Vector3.one;
 			noPermissionPostText.transform.localPosition = Vector3.zero + Vector3.up*400;
@@ -90,7 +90,7 @@ public class LeaderboardSceneSample : OGBaseScene
 		meScorePanel.transform.SetParent( m_friendRowGroup.transform );
 		meScorePanel.transform.localScale = Vector3.one;
 		
-		meScorePanel.name = string.Format("meScorePanel", new object[0]);
+		meScorePanel.name = "meScorePanel";
 		
 		meScorePanel.m_NameText.text 	= OG.Facebook.Db.me.name;
 		meScorePanel.m_ScoreText.text 	= OG.Facebook.Db.me.score + " pts";
@@ -148,7 +148,7 @@ public class LeaderboardSceneSample : OGBaseScene
 		if( OG.Facebook.Db.friends == null || OG.Facebook.Db.friends.Count == 0 )
 		{
 			GameObject noFriendText = new GameObject();
-			noFriendText.name = string.Format("NoFriendText", new object[0]);
+			noFriendText.name = "NoFriendText";
 			noFriendText.transform.SetParent( m_canvas.transform );
 			noFriendText.transform.localScale = Vector3.one;
 			noFriendText.transform.localPosition = Vector3.zero + Vector3.up*400;

@@ -101,8 +101,7 @@ public class OGLeaderBoard : Singleton<OGLeaderBoard>, IOGLeaderBoard
         // would loop forever.
         while (m_db.dbSchemaVersion < LatestOGLeaderBoardDbSchemaVersion)
         {
-            int dbSchemaVersion = m_db.dbSchemaVersion;
-            switch (dbSchemaVersion)
+            switch (m_db.dbSchemaVersion)
             {
                 case 0:
                     m_db.users = new List<OGLeaderBoardUser>();
@@ -249,9 +248,8 @@ public class OGLeaderBoard : Singleton<OGLeaderBoard>, IOGLeaderBoard
         {
             // Rows are matched to local users by FacebookId. An existing user keeps the name and
             // picture it was first stored with, and only its scores are refreshed.
-            foreach (var resultItem in task.Result)
+            foreach (var data in task.Result)
             {
-                var data = resultItem;
                 OGLeaderBoardUser user = m_db.users.Find (x => x.facebookId == data.Get<string> ("FacebookId"));
                 if (user == null)
                 {
@@ -262,9 +260,8 @@ public class OGLeaderBoard : Singleton<OGLeaderBoard>, IOGLeaderBoard
                     user.scores = new List<OGLeaderBoardScore> ();
                     m_db.users.Add (user);
                 }
-                foreach (var key in data.Keys)
+                foreach (string scoreKey in data.Keys)
                 {
-                    string scoreKey = key;
                     // Uses Contains, not StartsWith, so a column with "OGLB_" anywhere in its name
                     // is read as an int score.
                     if (scoreKey.Contains (keyPrefix))

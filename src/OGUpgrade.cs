@@ -50,8 +50,7 @@ public class OGUpgrade : Singleton<OGUpgrade>, IOGUpgrade
     {
         if (!pauseStatus)
         {
-            bool needCompulsoryUpgrade = CheckCompulsoryUpgrade();
-            if (needCompulsoryUpgrade == true)
+            if (CheckCompulsoryUpgrade())
             {
                 ShowCompulsoryUpgradeAlert();
             }
@@ -104,12 +103,11 @@ public class OGUpgrade : Singleton<OGUpgrade>, IOGUpgrade
     private bool CheckCompulsoryUpgrade()
     {
         m_compulsoryUpgradeAppVersion = OG.Remote.Config.OGUpgradeAndroidCompulsoryUpgradeAppVersion;
-        double[] array = OGUtil.ConvertStringtoDoubleArray(m_compulsoryUpgradeAppVersion);
         bool needCompulsoryUpgrade = false;
-        foreach (var num in array)
+        foreach (var compulsoryVersion in OGUtil.ConvertStringtoDoubleArray(m_compulsoryUpgradeAppVersion))
         {
             // This conversion runs outside a try, unlike the one in CheckOptionUpgrade.
-            if (num == Convert.ToDouble(m_currVersion, CultureInfo.InvariantCulture))
+            if (compulsoryVersion == Convert.ToDouble(m_currVersion, CultureInfo.InvariantCulture))
             {
                 needCompulsoryUpgrade = true;
                 break;
